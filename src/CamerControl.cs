@@ -1,8 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using SA.Common.Models;
-using SA.Common.Pattern;
 
 /// <summary>
 /// Drives the live camera backdrop, the first-run info panel and the screenshot flow (capture,

@@ -60,7 +60,7 @@ public class FullSleepValue : MonoBehaviour
     void CoinFullSleep()
     {
         // With fewer than 50 coins the tap silently does nothing.
-        if (DALPetExp.GetTotalCoin() < 50)
+        if (DALPetExp.GetCoinCount() < 50)
         {
             return;
         }

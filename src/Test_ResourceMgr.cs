@@ -67,6 +67,21 @@ public class Test_ResourceMgr : MonoBehaviour
         }
     }
 
+    void OnGUI()
+    {
+        if (ShowSceneUI)
+        {
+            ChangeSceneUI();
+        }
+        if (ShowClothUI && Loaders != null)
+        {
+            foreach (ActivedItemPrefabLoader loader in Loaders)
+            {
+                GUIChangeItem(loader);
+            }
+        }
+    }
+
     void ChangeSceneUI()
     {
         // If /ScenesFbxHolder is missing or has no children, the name becomes "notFound" so this
