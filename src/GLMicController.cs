@@ -24,7 +24,7 @@ public class GLMicController : MonoBehaviour
     public int _Mic_Max_Rec_Sec = 15;
     public float _Had_Lis_Secs = 0, _Had_Rec_Secs = 0, _Had_Ply_Secs = 0;
 
-    public StatusEnum _Status = StatusEnum.LISTEN;
+    public StatusEnum _Status = StatusEnum.NONE;
     private float[] m_dataForCalAvgVol = new float[256];         // AudioSource.GetOutputData()
     private float m_delay_listen = 0;
     private int m_rec_start_pos, m_rec_end_pos;

@@ -39,7 +39,7 @@ namespace UnityEngine
         }
 
         // A RIFF WAV file (PCM 8/16-bit or 32-bit float) as a mono clip of its first channel; null when it has no data chunk.
-        internal static AudioClip LoadWav(byte[] b, string name)
+        public static AudioClip LoadWav(byte[] b, string name)
         {
             int format = 1, ch = 1, rate = 44100, bits = 16, pos = 12;
             while (pos + 8 <= b.Length)

@@ -15,7 +15,8 @@ namespace UnityEngine
 
         private static Store s_store = Read();
 
-        private static void ResetStatics() { s_store = new Store(); }
+        // A reset is a new launch: it sees the saves of PLAYERPREFS_FILE, or none when it is unset.
+        private static void ResetStatics() { s_store = Read(); }
 
         private static string File { get { return Environment.GetEnvironmentVariable("PLAYERPREFS_FILE"); } }
 
