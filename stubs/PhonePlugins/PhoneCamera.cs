@@ -65,13 +65,9 @@ public class IOSCamera
         get { return s_Instance ?? (s_Instance = new IOSCamera()); }
     }
 
-    public event Action<GallerySaveResult> OnImageSaved;
-
     public void SaveTextureToCameraRoll(Texture2D texture)
     {
-        GallerySaveResult result = GallerySaveResult.Save(texture, "CameraRoll");
-        if (OnImageSaved != null)
-            OnImageSaved(result);
+        GallerySaveResult.Save(texture, "CameraRoll");
     }
 
     static void ResetStatics()
