@@ -237,9 +237,8 @@ public class DelegateCMDProcessor
         string result = "<" + cmd + "> [" + operand + "]\n";
         result += DALPetStatus.GetString();
         float f = 1;
-        // TryParse writes 0 on failure, so an empty or non-numeric operand passes 0 minutes, not
-        // 1.
-        float.TryParse(operand, out f);
+        if (!float.TryParse(operand, out f))
+            f = 1;
         result += "\nDecreaseAllStatusByMinutes " + f + "\n\n";
         DALPetStatus.UpdateStatusByMinutes(f, false, "S_sleep");
         result += DALPetStatus.GetString();

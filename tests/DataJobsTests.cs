@@ -341,10 +341,10 @@ public class DataJobsTests : TestBase
     public void Rule_StatusesStayWithin0To100()
     {
         StartConsole();
-        Assert.Contains("DecreaseAllStatusByMinutes 0", Run("DASM"));
-        Assert.Equal(80f, St("S_hunger"));
+        Assert.Contains("DecreaseAllStatusByMinutes 1", Run("DASM"));
+        Assert.Equal(79.5f, St("S_hunger"), 3);
         Run("DASM 1000");
-        Assert.Equal(50f, St("S_Health"), 3);
+        Assert.Equal(49.95f, St("S_Health"), 3);
         Assert.Equal(0f, St("S_hunger"));
         Assert.Equal(0f, St("S_sleep"));
         Run("USED {\"S_Health\":100.0,\"S_none\":5.0}");
