@@ -34,7 +34,7 @@ public class DanceControl : MonoBehaviour
     public GameObject _dance_end;
     public UILabel _end_fraction, _end_product, _end_miss;
     /// <summary>
-    /// Optional camera object switched on while the character dances.
+    /// Camera object switched on while the character dances.
     /// </summary>
     public GameObject _dance_camera;
 
@@ -180,10 +180,7 @@ public class DanceControl : MonoBehaviour
 
     public void SetCameraDanceState(bool var)
     {
-        if (_dance_camera != null)
-        {
-            _dance_camera.SetActive(var);
-        }
+        _dance_camera.SetActive(var);
     }
 
     public int GetCurrentFraction()

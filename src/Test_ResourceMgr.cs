@@ -73,7 +73,7 @@ public class Test_ResourceMgr : MonoBehaviour
         {
             ChangeSceneUI();
         }
-        if (ShowClothUI && Loaders != null)
+        if (ShowClothUI)
         {
             foreach (ActivedItemPrefabLoader loader in Loaders)
             {

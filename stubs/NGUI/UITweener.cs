@@ -6,11 +6,6 @@ public class EventDelegate
 {
     Action m_Callback;
 
-    public EventDelegate(Action callback)
-    {
-        m_Callback = callback;
-    }
-
     // Calls the named method (public or private, no arguments) of the target.
     public EventDelegate(MonoBehaviour target, string methodName)
     {

@@ -1,4 +1,4 @@
-// Stand-in for the phone sharing and popup plug-ins: sharing logs what is shared; a popup logs its text and keeps its buttons.
+// Stand-in for the phone sharing and popup plug-ins: sharing logs what is shared; a popup logs its text.
 using UnityEngine;
 
 public class UM_ImageSaveResult
@@ -21,13 +21,12 @@ public static class UM_ShareUtility
     }
 }
 
-// Nothing is pressed by itself: the host presses a button by running its action from Actions.
+// Nothing is pressed by itself: a button's action is never run.
 public class MNPopup
 {
     public static MNPopup LastShown;
     public string title;
     public string message;
-    public List<KeyValuePair<string, Action>> Actions = new List<KeyValuePair<string, Action>>();
 
     public MNPopup(string title, string message)
     {
@@ -37,7 +36,6 @@ public class MNPopup
 
     public void AddAction(string title, Action callback)
     {
-        Actions.Add(new KeyValuePair<string, Action>(title, callback));
     }
 
     public void Show()

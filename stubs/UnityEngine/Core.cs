@@ -32,11 +32,9 @@ namespace UnityEngine
         {
             return (T)Host.Clone(original, parent, worldPositionStays);
         }
-        public static Object Instantiate(Object original) { return Host.Clone(original, null, true); }
 
         public static T FindObjectOfType<T>() where T : Object { return FindObjectsOfType<T>().FirstOrDefault(); }
         public static T[] FindObjectsOfType<T>() where T : Object { return FindObjectsOfType(typeof(T)).Cast<T>().ToArray(); }
-        public static Object FindObjectOfType(Type type) { return FindObjectsOfType(type).FirstOrDefault(); }
 
         /// <summary>Components (or game objects) of that type on active objects, in creation order.</summary>
         public static Object[] FindObjectsOfType(Type type)
@@ -58,17 +56,10 @@ namespace UnityEngine
         public bool CompareTag(string tag) { return m_go.tag == tag; }
 
         public T GetComponent<T>() { return m_go.GetComponent<T>(); }
-        public Component GetComponent(Type type) { return m_go.GetComponent(type); }
-        public T[] GetComponents<T>() { return m_go.GetComponents<T>(); }
-        public T GetComponentInChildren<T>(bool includeInactive = false) { return m_go.GetComponentInChildren<T>(includeInactive); }
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return m_go.GetComponentsInChildren<T>(includeInactive); }
         public T GetComponentInParent<T>() { return m_go.GetComponentInParent<T>(); }
 
         public void SendMessage(string methodName, SendMessageOptions options) { m_go.SendMessage(methodName, null, options); }
-        public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-        {
-            m_go.SendMessage(methodName, value, options);
-        }
 
         /// <summary>Called by the Host once a frame while this component runs (see Host).</summary>
         internal virtual void EngineTick() { }
@@ -88,20 +79,13 @@ namespace UnityEngine
                 if (value) { Host.Live(this); } else { Host.Sleep(this, false); }
             }
         }
-
-        public bool isActiveAndEnabled { get { return m_enabled && m_go.activeInHierarchy; } }
     }
 
     public class MonoBehaviour : Behaviour
     {
         public Coroutine StartCoroutine(IEnumerator routine) { return Host.StartCoroutine(this, routine); }
-        public void StopCoroutine(Coroutine routine) { routine.m_done = true; }
-        public void StopAllCoroutines() { Host.StopCoroutines(this); }
 
         public void Invoke(string methodName, float time) { Host.s_invokes.Add(new Host.Invocation(this, methodName, time)); }
-        public void CancelInvoke() { Host.s_invokes.RemoveAll(i => i.m_owner == (object)this); }
-        public void CancelInvoke(string methodName) { Host.s_invokes.RemoveAll(i => i.m_owner == (object)this && i.m_method == methodName); }
-        public bool IsInvoking(string methodName) { return Host.s_invokes.Exists(i => i.m_owner == (object)this && i.m_method == methodName); }
 
         public static void print(object message) { Debug.Log(message); }
     }
@@ -146,10 +130,8 @@ namespace UnityEngine
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = true, Inherited = true)]
     public class RequireComponent : Attribute
     {
-        public Type m_Type0, m_Type1, m_Type2;
+        public Type m_Type0, m_Type1;
         public RequireComponent(Type requiredComponent) { m_Type0 = requiredComponent; }
         public RequireComponent(Type requiredComponent, Type requiredComponent2) : this(requiredComponent) { m_Type1 = requiredComponent2; }
-        public RequireComponent(Type requiredComponent, Type requiredComponent2, Type requiredComponent3)
-            : this(requiredComponent, requiredComponent2) { m_Type2 = requiredComponent3; }
     }
 }

@@ -43,15 +43,13 @@ namespace UnityEngine
             }
         }
 
-        public bool CompareTag(string tag) { return this.tag == tag; }
-
         public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
 
         public Component AddComponent(Type componentType)
         {
             foreach (RequireComponent r in componentType.GetCustomAttributes(typeof(RequireComponent), true))
             {
-                foreach (Type t in new[] { r.m_Type0, r.m_Type1, r.m_Type2 })
+                foreach (Type t in new[] { r.m_Type0, r.m_Type1 })
                 {
                     if (t != null && GetComponent(t) is null) { AddComponent(t); }
                 }
@@ -115,8 +113,6 @@ namespace UnityEngine
                 Debug.LogError("SendMessage " + methodName + " has no receiver!");
             }
         }
-
-        public void SendMessage(string methodName, SendMessageOptions options) { SendMessage(methodName, null, options); }
 
         /// <summary>An active object by name, or by path ("a/b"; a leading "/" starts at the roots).</summary>
         public static GameObject Find(string name)

@@ -9,14 +9,10 @@ namespace UnityEngine
 
     public sealed class AnimationClip : Object
     {
-        // Host-settable: how long the clip plays, in seconds.
-        public float length { get; set; } = 1;
     }
 
     public sealed class Animation : Behaviour
     {
-        // Replaced rather than changed, so copies made by Instantiate keep their own.
-        Dictionary<string, AnimationClip> m_Clips = new Dictionary<string, AnimationClip>();
         string[] m_Queued = new string[0];
         float m_Left;
 
@@ -25,12 +21,7 @@ namespace UnityEngine
 
         public bool isPlaying { get { return playingClip != null; } }
 
-        public void AddClip(AnimationClip clip, string newName)
-        {
-            m_Clips = new Dictionary<string, AnimationClip>(m_Clips) { [newName] = clip };
-        }
-
-        // Any name plays: for its added clip's length, else 1 second.
+        // Any name plays, for 1 second.
         public bool Play(string animation)
         {
             m_Queued = new string[0];
@@ -41,7 +32,7 @@ namespace UnityEngine
         void Begin(string animation)
         {
             playingClip = animation;
-            m_Left = m_Clips.TryGetValue(animation, out AnimationClip clip) ? clip.length : 1;
+            m_Left = 1;
         }
 
         public void CrossFadeQueued(string animation, float fadeLength, QueueMode queue)

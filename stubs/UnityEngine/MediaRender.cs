@@ -26,12 +26,6 @@ namespace UnityEngine
         Material[] m_Materials = { new Material() };
         bool m_Instanced;
 
-        public Material sharedMaterial
-        {
-            get { return m_Materials[0]; }
-            set { m_Materials = new[] { value }; m_Instanced = false; }
-        }
-
         // Like Unity, the first access gives this renderer its own copies of its shared materials.
         public Material material
         {
@@ -63,8 +57,7 @@ namespace UnityEngine
     public enum TextureFormat
     {
         RGB24 = 3,
-        RGBA32 = 4,
-        ARGB32 = 5
+        RGBA32 = 4
     }
 
     public class Texture : Object

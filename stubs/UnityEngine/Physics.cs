@@ -18,7 +18,6 @@ namespace UnityEngine
         public Collider collider { get; internal set; }
         public Vector3 point { get; internal set; }
         public float distance { get; internal set; }
-        public Transform transform { get { return collider?.transform; } }
     }
 
     public static class Physics
@@ -74,7 +73,6 @@ namespace UnityEngine
 
         public int value { get; set; }
 
-        public static implicit operator int(LayerMask mask) { return mask.value; }
         public static implicit operator LayerMask(int intVal) { return new LayerMask { value = intVal }; }
 
         /// <summary>"Default" is 0; every other name gets its own number from 8 on, first asked first numbered.</summary>

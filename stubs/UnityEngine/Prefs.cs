@@ -61,11 +61,5 @@ namespace UnityEngine
             s_store.Floats.Remove(key);
             s_store.Strings.Remove(key);
         }
-
-        public static void DeleteAll()
-        {
-            s_store = new Store();
-            Save();
-        }
     }
 }
