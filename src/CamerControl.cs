@@ -24,6 +24,7 @@ public class CamerControl : MonoBehaviour
 	public SceneChangerBehaviourScript scenechange;
 
 	Texture2D t;
+	bool photo_paused_animation;
 
 
 	void Awake ()
@@ -168,7 +169,8 @@ public class CamerControl : MonoBehaviour
 		// is hidden, so the UI is left out of the shot.
 		SaveImage ();
 		PauseCamera ();
-		if (PetTouchControl.instance.is_animation)
+		photo_paused_animation = PetTouchControl.instance.is_animation;
+		if (photo_paused_animation)
 		{
 			PetTouchControl.instance.PauseAnimation ();
 		}
@@ -196,8 +198,9 @@ public class CamerControl : MonoBehaviour
 			Destroy (t);
 		}
 		PlayCamera ();
-		// PauseAnimation toggles, so this resumes the animation that Photo paused.
-		PetTouchControl.instance.PauseAnimation ();
+		// PauseAnimation toggles, so this resumes the animation only when Photo paused it.
+		if (photo_paused_animation)
+			PetTouchControl.instance.PauseAnimation ();
 	}
 
 	public void Left()

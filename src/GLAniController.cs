@@ -447,8 +447,8 @@ public class GLAniController : MonoBehaviour {
         {
             // In the bedroom the random pick is discarded and the fixed per-scene tag is used
             // instead, so the clip stays the same for the whole visit. The tag is drawn from the
-            // _SleepIdle length, so names must have at least that many entries.
-            index = this._current_bedscene_tag;
+            // _SleepIdle length, so it wraps on a shorter list.
+            index = this._current_bedscene_tag % length;
         }
         else
         {

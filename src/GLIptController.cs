@@ -63,18 +63,18 @@ public class GLIptController : MonoBehaviour
 					}
 					break;
 				}
-				case TouchPhase.Moved:
-				{
-					bFind = true;
-					// A Moved phase sets bUp, which drives the face Touch. m_ray is not updated
-					// here and still holds the last Began or Ended ray.
-					bUp = true;
-					break;
-				}
 				case TouchPhase.Ended:
 				{
 					bFind = true;
-					// An Ended phase sets bMove, which drives the 3D spot Touch.
+					// An Ended phase sets bUp, which drives the face Touch. m_ray is not updated
+					// here and still holds the last Began or Moved ray.
+					bUp = true;
+					break;
+				}
+				case TouchPhase.Moved:
+				{
+					bFind = true;
+					// A Moved phase sets bMove, which drives the 3D spot Touch.
 					bMove = true;
 					_move_point = t.position;
 					m_ray = Camera.main.ScreenPointToRay(t.position);//从屏幕触摸点创建射线  

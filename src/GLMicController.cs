@@ -289,8 +289,8 @@ public class GLMicController : MonoBehaviour
                 {
                     _Had_Ply_Secs = GetComponent<AudioSource>().time;
                     // This maps the decaying volume into 0..1 over the take's own range. If the
-                    // max bound never rose above the min bound, the divisor is 0.
-                    _TalkValNormal = Mathf.Clamp01((_AvgVol_Dragged - _TalkMinBound) / (_TalkMaxBound - _TalkMinBound));
+                    // max bound never rose above the min bound, the value stays 0.
+                    _TalkValNormal = _TalkMaxBound > _TalkMinBound ? Mathf.Clamp01((_AvgVol_Dragged - _TalkMinBound) / (_TalkMaxBound - _TalkMinBound)) : 0;
                     break;
                 }
         }
@@ -329,9 +329,9 @@ public class GLMicController : MonoBehaviour
         GUILayout.BeginArea(new Rect(0, 0, INFO_COL_W - 30, INFO_COL_W * 2 - 20));
         GUILayout.BeginHorizontal();
         GUILayout.Label("RecFreq");
-        this._Mic_Rec_Freq = int.Parse(GUILayout.TextArea(this._Mic_Rec_Freq.ToString()));
+        this._Mic_Rec_Freq = int.TryParse(GUILayout.TextArea(this._Mic_Rec_Freq.ToString()), out int freq) ? freq : this._Mic_Rec_Freq;
         GUILayout.Label("_Mic_Max_Rec_Sec");
-        this._Mic_Max_Rec_Sec = int.Parse(GUILayout.TextArea(this._Mic_Max_Rec_Sec.ToString()));
+        this._Mic_Max_Rec_Sec = int.TryParse(GUILayout.TextArea(this._Mic_Max_Rec_Sec.ToString()), out int secs) ? secs : this._Mic_Max_Rec_Sec;
         GUILayout.EndHorizontal();
         GUILayout.BeginHorizontal();
         GUILayout.Box("_Rec_Freq: " + _Mic_Rec_Freq + " , _Max_Rec_Sec: " + _Mic_Max_Rec_Sec + " , " + _Status + "\n" +

@@ -74,8 +74,8 @@ public class GirlMove : MonoBehaviour
                         _is_move_sofa = false;
                     }
                     nav.enabled = true;
-                    DAL.DALPetInfo.SetSitSoFa(false);
                     OnGroundClick(hit.point);
+                    DAL.DALPetInfo.SetSitSoFa(false);
                 }
                 else if (hit.collider.name.Contains("sofa") || hit.collider.name.Contains("chair"))
                 {
@@ -297,10 +297,9 @@ public class GirlMove : MonoBehaviour
 
                 lastsnappositon.Set(transform.position.x, transform.position.z);
 
-                // lastpositon holds the sample from 0.5 s earlier. OnGroundClick resets only
-                // lastsnappositon, so the first check after a new tap compares against an older
-                // position.
-                if (Vector2.Distance(lastpositon, lastsnappositon) <= 0.1f)
+                // lastpositon holds the sample from 0.5 s earlier; OnGroundClick sets it to the
+                // start point and restarts the timer. An arrival in this frame has already stopped.
+                if (DAL.DALPetInfo.IsMoving() && Vector2.Distance(lastpositon, lastsnappositon) <= 0.1f)
                 {
                     Stopping();
                 }
@@ -403,6 +402,7 @@ public class GirlMove : MonoBehaviour
         // Y is fixed at 0.1, so the arrival distance is measured at floor height.
         _snap_pos.Set(position.x, 0.1f, position.z);
 
-        lastsnappositon.Set(transform.position.x, transform.position.z);
+        time_move_add = 0;
+        lastpositon.Set(transform.position.x, transform.position.z);
     }
 }

@@ -121,7 +121,7 @@ public class GirlMoveOutDoor : MonoBehaviour {
 
 		//set到床上
 		this.transform.position = _sofa_pet_position.position;
-		this.transform.localRotation= _sofa_pet_position.localRotation;
+		this.transform.rotation= _sofa_pet_position.rotation;
 	}
 
 	//等到移动到了床   设置狗狗位置
@@ -134,7 +134,7 @@ public class GirlMoveOutDoor : MonoBehaviour {
 		IsMoveSifaChair = true;
 
 		this.transform.position = _sofa_pet_position.position;
-		iTween.RotateTo(this.gameObject,_sofa_pet_position.transform.localEulerAngles,0.8f);
+		iTween.RotateTo(this.gameObject,_sofa_pet_position.transform.eulerAngles,0.8f);
 		//set到床上
 		//等待0.8秒 播放坐下的动画
 		yield return new WaitForSeconds(0.8f);
@@ -228,11 +228,11 @@ public class GirlMoveOutDoor : MonoBehaviour {
 
 			time_move_add += Time.deltaTime;
 			// Every 0.5 s the xz position is compared with the one from 0.5 s earlier. A change of
-			// 0.1 or less counts as arrived or stuck, and the pet stops.
+			// 0.1 or less counts as arrived or stuck, and the pet stops, unless it arrived this frame.
 			if (time_move_add >= 0.5f) {//已经运行了0.5秒了
 				time_move_add = 0;
 				lastsnappositon.Set (transform.position.x, transform.position.z); //上一次的位置
-				if (Vector2.Distance (lastpositon, lastsnappositon) <= 0.1f) { //两次的位置进度 小于0.1 并且已经走过了0.5秒 则
+				if (IsMove && Vector2.Distance (lastpositon, lastsnappositon) <= 0.1f) { //两次的位置进度 小于0.1 并且已经走过了0.5秒 则
 					Stopping ();
 				}
 				lastpositon = lastsnappositon;
@@ -292,6 +292,8 @@ public class GirlMoveOutDoor : MonoBehaviour {
 		IsMove = true;
 		// Height is pinned at 0.1, and the arrival check measures 3D distance to this point.
 		_snap_pos.Set(position.x,0.1f,position.z);
+		time_move_add = 0;
+		lastpositon.Set (transform.position.x, transform.position.z);
         // Every walk order, seat moves included, adds 2 to happiness.
         DALPetStatus.GetStatusObj_Happy().AddValue(2);
     }

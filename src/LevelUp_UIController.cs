@@ -96,15 +96,16 @@ public class LevelUp_UIController : MonoBehaviour {
         //person move to new level
         Transform _target = transform.Find("LevelupunlockItems - " + (CurrentLevel < 1 ? 1 : CurrentLevel).ToString());
         Transform _from = transform.Find("LevelupunlockItems - " + (CurrentLevel - 1 < 1 ? 1 : CurrentLevel - 1).ToString());
-        // At level 1 the from and target items coincide, so the from item is lowered by 0.2 to
-        // give the pet a visible step up to the target.
+        // At level 1 the from and target items coincide, so the pet's start is lowered by 0.2 to
+        // give it a visible step up to the target.
+        Vector3 _from_position = _from.position;
         if (CurrentLevel == 1) {
-            _from.position = _from.position - new Vector3 (0, 0.2f, 0);
+            _from_position = _from_position - new Vector3 (0, 0.2f, 0);
         }
         print (_from);
         if (UplevelController.NewLevelUp)
         {
-            PersonMove.transform.position = _from.position + new Vector3(0,0.2f,0);
+            PersonMove.transform.position = _from_position + new Vector3(0,0.2f,0);
             TweenPosition _tweenpos = PersonMove.GetComponent<TweenPosition>();
             if (_tweenpos != null) {
                 _tweenpos.SetStartToCurrentValue ();

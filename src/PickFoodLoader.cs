@@ -72,8 +72,8 @@ public class PickFoodLoader : MonoBehaviour
 
         }
 
-        // The minus sign is added on top of the value's own sign, so -5 is shown as "--5%".
-        _UILabel_AddEatingDegree.text = (addEatVal >= 0.0d ? "+" : "-")+ addEatVal.ToString()+ "%" ;
+        // A plus sign is added to a value of 0 or more; a negative value keeps its own minus sign.
+        _UILabel_AddEatingDegree.text = (addEatVal >= 0.0d ? "+" : "")+ addEatVal.ToString()+ "%" ;
 
         if ( BuyOne == null) {
             BuyOne = (GameObject)Resources.Load("BuyOne");

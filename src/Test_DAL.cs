@@ -126,7 +126,14 @@ public class Test_DAL : MonoBehaviour
         {
             return "!not found cmd '" + cmd + "'";
         }
-        return m_scDict[cmd].Invoke(cmd, res);
+        try
+        {
+            return m_scDict[cmd].Invoke(cmd, res);
+        }
+        catch (Exception e)
+        {
+            return e.Message;
+        }
     }
 
 }

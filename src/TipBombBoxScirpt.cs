@@ -49,13 +49,13 @@ public class TipBombBoxScirpt : MonoBehaviour {
 	void CheckObjVisible(GameObject obj)
 	{
 		if (_panel_obj_calen != obj)
-			_panel_obj_calen.SetActive (false);
+			PanelHideClean ();
 		if (_panel_obj_beau != obj)
-			_panel_obj_beau.SetActive (false);
+			PanelHideBeau ();
 		if (_panel_obj_sleep != obj)
-			_panel_obj_sleep.SetActive (false);
+			PanelHideSleep ();
 		if (_panel_obj_eat != obj)
-			_panel_obj_eat.SetActive (false);
+			PanelHideEat ();
 	}
 
 	public void PanelShowClean(bool clean= false)
@@ -91,7 +91,9 @@ public class TipBombBoxScirpt : MonoBehaviour {
 		if (_panel_obj_calen != null) {
 			if (!_panel_obj_calen.activeSelf)
 				return;
-			// Alpha goes back to 1 so the next show starts opaque after the fade.
+			// The fade stops and alpha goes back to 1, so the next show starts opaque even when
+			// another bubble cut the fade short.
+			_panel_obj_calen.GetComponent<TweenAlpha> ().enabled = false;
 			_panel_obj_calen.GetComponent<UISprite> ().alpha = 1;
 			_panel_obj_calen.SetActive (false);
 		}
@@ -140,6 +142,7 @@ public class TipBombBoxScirpt : MonoBehaviour {
 		{
 			if (!_panel_obj_beau.activeSelf)
 				return;
+			_panel_obj_beau.GetComponent<TweenAlpha> ().enabled = false;
 			_panel_obj_beau.GetComponent<UISprite> ().alpha = 1;
 			_panel_obj_beau.SetActive (false);
 		}
@@ -189,6 +192,7 @@ public class TipBombBoxScirpt : MonoBehaviour {
 		{
 			if (!_panel_obj_sleep.activeSelf)
 				return;
+			_panel_obj_sleep.GetComponent<TweenAlpha> ().enabled = false;
 			_panel_obj_sleep.GetComponent<UISprite> ().alpha = 1;
 			_panel_obj_sleep.SetActive (false);
 		}
@@ -237,6 +241,7 @@ public class TipBombBoxScirpt : MonoBehaviour {
 		{
 			if (!_panel_obj_eat.activeSelf)
 				return;
+			_panel_obj_eat.GetComponent<TweenAlpha> ().enabled = false;
 			_panel_obj_eat.GetComponent<UISprite>().alpha = 1;
 			_panel_obj_eat.SetActive (false);
 		}

@@ -160,12 +160,12 @@ public class TopProgress : MonoBehaviour
         string _time = string.Empty;
         if (_dancecontrol.GetMusicLength() - _dancecontrol.GetCurrentMusicTime() > 60f)
         {
-            // Seconds are not zero-padded, so 125 s remaining shows as "2:5".
-            _time = (int)((_dancecontrol.GetMusicLength() - _dancecontrol.GetCurrentMusicTime()) / 60) + ":" + (int)((_dancecontrol.GetMusicLength() - _dancecontrol.GetCurrentMusicTime()) % 60);
+            // Seconds are zero-padded, so 125 s remaining shows as "2:05".
+            _time = (int)((_dancecontrol.GetMusicLength() - _dancecontrol.GetCurrentMusicTime()) / 60) + ":" + ((int)((_dancecontrol.GetMusicLength() - _dancecontrol.GetCurrentMusicTime()) % 60)).ToString("00");
         }
         else
         {
-            _time = "0:" + (int)(_dancecontrol.GetMusicLength() - _dancecontrol.GetCurrentMusicTime());
+            _time = "0:" + ((int)(_dancecontrol.GetMusicLength() - _dancecontrol.GetCurrentMusicTime())).ToString("00");
         }
         return _time;
     }

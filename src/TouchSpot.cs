@@ -35,7 +35,7 @@ public class TouchSpot : MonoBehaviour
 
     public void Touch(GLAniController ani, GLMicController mic, Vector3 point)
     {
-        // The release of the tap that just poked the pet keeps the poke reaction.
+        // A stroke right after the tap that just poked the pet keeps the poke reaction.
         if (m_clicks == 0 && Time.time - m_lastClickTime < ContinueClickTime)
         {
             return;

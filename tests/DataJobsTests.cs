@@ -59,15 +59,7 @@ public class DataJobsTests : TestBase
         Assert.Contains("M ex ListItem BuyItem EatItem ActiveItem Pet DASM USED LoadLevel", m);
         Assert.Contains("cake102 type=F_cake", m);
 
-        StringWriter log = new StringWriter();
-        TextWriter stdout = Console.Out;
-        Console.SetOut(log);
-        Run("ex");
-        Console.SetOut(stdout);
-        Assert.Empty(GUI.Shown);
-        Assert.Contains("Exception: test Exception", log.ToString());
-        Host.Step();
-        Assert.Contains("cake102", Assert.Single(GUI.Shown));
+        Assert.Equal("test Exception", Run("ex"));
 
         string pet = Run("Pet");
         Assert.Contains("sleeping False", pet);

@@ -143,6 +143,29 @@ public class PetJobsTests : TestBase
         Assert.True(game.activeSelf);
         Host.Run(1.1f);
         Assert.Contains(anim.playingClip, Idles);
+
+        // A drag from the face onto the body strokes the body.
+        Input.SetTouches(Finger(At(2, 0), TouchPhase.Began));
+        Host.Step();
+        Input.SetTouches(Finger(At(0, 0), TouchPhase.Moved));
+        Host.Step();
+        Assert.Equal("f02_shy_00", anim.playingClip);
+    }
+
+    [Fact]
+    public void BedroomTagWrapsOnShortLists()
+    {
+        LoadScene("BedRoom_Scene");
+        GLAniController ani = null;
+        for (int i = 0; i < 20 && ani?.m_currentAniClip != "f02_liedown_01"; i++)
+        {
+            ani = Add<GLAniController>("Girl" + i);
+            Host.Step(2);
+            ani.ToSleep();
+        }
+        Assert.Equal("f02_liedown_01", ani.m_currentAniClip);
+        ani.MStartIdleContinueClick();
+        Assert.Equal("f02_damage_25_p", ani.m_currentAniClip);
     }
 
     [Fact]

@@ -53,6 +53,7 @@ public class WorldJobsTests : TestBase
             At("UI Root", null, new Vector3(0, 0, -10), "UI", typeof(Camera), typeof(UICamera));
             Box("floor", null, Vector3.zero, new Vector3(20, 20, 1));
             Transform set = outdoor ? At("chairSet", null, Vector3.zero) : null;
+            if (outdoor) { set.rotation = Quaternion.Euler(0, 90, 0); }
             Transform seat = Box(outdoor ? "chair" : "sofa", set, new Vector3(-2, 4, -1), Vector3.one).transform;
             Transform holder = outdoor ? set : seat;
             At(outdoor ? "MovePosition" : "MovePoint", holder, new Vector3(-2, 0.1f, -2));
@@ -164,6 +165,7 @@ public class WorldJobsTests : TestBase
         Host.Run(2.3f);
         Near(sit.position, pet.transform.position);
         Assert.True(girl.IsMoveSifaChair);
+        Assert.Equal(sit.eulerAngles.y, pet.transform.eulerAngles.y, 1);
         Assert.Equal("sitdown", anim.playingClip);
         Assert.Equal(84f, happy.GetValue());
         Host.Run(1);
@@ -313,6 +315,13 @@ public class WorldJobsTests : TestBase
         ar.Save();
         Assert.Equal("Image Saved", MNPopup.LastShown.title);
         Assert.True(File.Exists(MNPopup.LastShown.message) && MNPopup.LastShown.message.StartsWith(gallery));
+        ar.CloseObjMain();
+        Assert.True(touch.is_animation);
+        touch.PauseAnimation();
+        ar.Photo();
+        Host.Run(1.1f);
+        ar.CloseObjMain();
+        Assert.False(touch.is_animation);
         ar.Back();
         Assert.Equal("BedRoom_Scene", SceneManager.GetActiveScene().name);
         Directory.Delete(gallery, true);
