@@ -48,7 +48,7 @@ public class DataJobsTests : TestBase
     }
 
     [Fact]
-    public void Job1_DebugConsole()
+    public void DebugConsole()
     {
         StartConsole();
         foreach (string c in new[] { "help", "list", "?", "", " x" })
@@ -111,7 +111,7 @@ public class DataJobsTests : TestBase
     }
 
     [Fact]
-    public void Job2_GameStartAndLoading()
+    public void GameStartAndLoading()
     {
         LoadScene("Boot", () => m_bar = Add<UISlider>("Bar"), "Home");
         Add<LoadSceneScript>("Loader").LoadingProgressBar = m_bar;
@@ -162,7 +162,7 @@ public class DataJobsTests : TestBase
     }
 
     [Fact]
-    public void Job10_FoodShop()
+    public void FoodShop()
     {
         LoadScene("Scene_PickFood");
         PlayerPrefs.SetInt("PetExp_Coins", 15);
@@ -221,7 +221,7 @@ public class DataJobsTests : TestBase
     }
 
     [Fact]
-    public void Job11_SleepRefill()
+    public void SleepRefill()
     {
         LoadScene("BedRoom_Scene");
         GLAniController pet = Add<GLAniController>("Pet");
@@ -251,7 +251,7 @@ public class DataJobsTests : TestBase
     }
 
     [Fact]
-    public void Job12_CoinsAndExperienceDisplay()
+    public void CoinsAndExperienceDisplay()
     {
         LoadScene("LivingRoom_Scene");
         UILabel label = Add<NowCoinsCountUpdater>("Coins", typeof(UILabel)).GetComponent<UILabel>();
@@ -275,7 +275,7 @@ public class DataJobsTests : TestBase
     }
 
     [Fact]
-    public void Job16_SleepingMask()
+    public void MaskShownWhileAsleep()
     {
         LoadScene("BedRoom_Scene");
         PlayerPrefs.SetInt("PetInfo_Sleeping", 1);
@@ -295,7 +295,7 @@ public class DataJobsTests : TestBase
     }
 
     [Fact]
-    public void Rule_EatingUsesOneOwnedFood()
+    public void EatingUsesOneOwnedFood()
     {
         DALPetItem snack = Item("snack101");
         Assert.Contains("no snack101 owned", snack.Eat());
@@ -314,7 +314,7 @@ public class DataJobsTests : TestBase
     }
 
     [Fact]
-    public void Rule_OneActiveItemPerType()
+    public void OneActiveItemPerType()
     {
         Item("pants101").Active();
         Item("dress101").Active();
@@ -330,7 +330,7 @@ public class DataJobsTests : TestBase
     }
 
     [Fact]
-    public void Rule_StatusesStayWithin0To100()
+    public void StatusesStayWithin0To100()
     {
         StartConsole();
         Assert.Contains("DecreaseAllStatusByMinutes 1", Run("DASM"));

@@ -48,7 +48,7 @@ public class PetJobsTests : TestBase
     }
 
     [Fact]
-    public void Job3_PetModelAndAnimations()
+    public void PetModelAndAnimations()
     {
         LoadScene("LivingRoom_Scene");
         GLAniController ani = Add<GLAniController>("Girl");
@@ -101,7 +101,7 @@ public class PetJobsTests : TestBase
     }
 
     [Fact]
-    public void Job4_TouchingThePet()
+    public void TouchingThePet()
     {
         LoadScene("LivingRoom_Scene");
         Cam("MainCamera", -10);
@@ -195,7 +195,7 @@ public class PetJobsTests : TestBase
     }
 
     [Fact]
-    public void Job5_TalkingBack()
+    public void TalkingBack()
     {
         DALPetInfo.CanListen = true;
         LoadScene("LivingRoom_Scene");
@@ -234,7 +234,7 @@ public class PetJobsTests : TestBase
     }
 
     [Fact]
-    public void Job6_VoiceChanger()
+    public void VoiceChanger()
     {
         float[] d = { 0, 1, 2, 3, 4, 5, 6, 7, 8, 9 };
         Assert.Equal(8, GLSoundChanger.ChangeVoice(d, 10000));
@@ -242,7 +242,7 @@ public class PetJobsTests : TestBase
     }
 
     [Fact]
-    public void Job15_HintBubbles()
+    public void HintBubbles()
     {
         LoadScene("LivingRoom_Scene");
         Cam("MainCamera", -10);
@@ -287,7 +287,7 @@ public class PetJobsTests : TestBase
     }
 
     [Fact]
-    public void Job17_FadeOverlay()
+    public void FadeOverlay()
     {
         LoadScene("LivingRoom_Scene");
         FadeIn fade = Add<FadeIn>("Fade");
@@ -322,7 +322,7 @@ public class PetJobsTests : TestBase
     }
 
     [Fact]
-    public void Job18_UpgradeCountdown()
+    public void UpgradeCountdown()
     {
         LoadScene("LivingRoom_Scene");
         TestUpgradeFur Counter(int total)
