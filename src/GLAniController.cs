@@ -164,17 +164,17 @@ public class GLAniController : MonoBehaviour {
             return ;
         }
 
-        GameObject f05Prefab = GameObject.Instantiate(go);
+        GameObject instance = GameObject.Instantiate(go);
         // Only the f02 and PelvisRoot children are moved under this object. The instantiated
         // wrapper is then destroyed, and everything else in the prefab is destroyed with it. Both
         // children must exist, or Find returns null and the reparent throws.
-        f05Prefab.transform.Find("f02").parent = this.transform;
-        f05Prefab.transform.Find("PelvisRoot").parent = this.transform;
-        Destroy(f05Prefab);
+        instance.transform.Find("f02").parent = this.transform;
+        instance.transform.Find("PelvisRoot").parent = this.transform;
+        Destroy(instance);
 
         // Local transforms are reset a frame later, after reparenting has settled, so the model
         // sits at this object's origin with unit scale.
-        StartCoroutine(WairResetPosition());
+        StartCoroutine(WaitResetPosition());
         if (go.name == "f02_13" || go.name == "f02_14" || go.name == "f02_15")
         {
             if (!itemObj.IsActive())
@@ -233,13 +233,13 @@ public class GLAniController : MonoBehaviour {
         return _position;
     }
 
-    IEnumerator WairResetPosition()
+    IEnumerator WaitResetPosition()
     {
         yield return new WaitForSeconds(0.0f);
-        Transform _f05 = this.transform.Find("f02");
-        _f05.localPosition = Vector3.zero;
-        _f05.localRotation = Quaternion.Euler(Vector3.zero);
-        _f05.localScale = new Vector3(1, 1, 1);
+        Transform _f02 = this.transform.Find("f02");
+        _f02.localPosition = Vector3.zero;
+        _f02.localRotation = Quaternion.Euler(Vector3.zero);
+        _f02.localScale = new Vector3(1, 1, 1);
 
         Transform _pelvisroot = this.transform.Find("PelvisRoot");
         _pelvisroot.localPosition = Vector3.zero;
@@ -250,8 +250,8 @@ public class GLAniController : MonoBehaviour {
     IEnumerator WaitToResetColor()
     {
         yield return new WaitForSeconds(0.0f);
-        Transform _f05 = this.transform.Find("f02");
-        SkinnedMeshRenderer[] _meshRender = _f05.GetComponentsInChildren<SkinnedMeshRenderer>();
+        Transform _f02 = this.transform.Find("f02");
+        SkinnedMeshRenderer[] _meshRender = _f02.GetComponentsInChildren<SkinnedMeshRenderer>();
         for (int i = 0; i < _meshRender.Length; i++)
         {
             Material[] _mat = _meshRender[i].materials;
@@ -331,26 +331,26 @@ public class GLAniController : MonoBehaviour {
         // returned.
         if (s_dict.ContainsKey(currentScene))
         {
-            AniCtLJSON _o = s_dict[currentScene];
+            AniCtLJSON _clips = s_dict[currentScene];
 
-            this._IdleAniNames = _o.idls;
-            this._IdleSounds = _o.idls_a;
+            this._IdleAniNames = _clips.idls;
+            this._IdleSounds = _clips.idls_a;
 
-            this._IdleAniWavingNames = _o.idls_wav;
-            this._IdleWavingSounds = _o.idls_a_wav;
+            this._IdleAniWavingNames = _clips.idls_wav;
+            this._IdleWavingSounds = _clips.idls_a_wav;
 
-            this._WantEatAniNames = _o.wanteat;
-            this._WantEatSounds = _o.wanteat_a;
+            this._WantEatAniNames = _clips.wanteat;
+            this._WantEatSounds = _clips.wanteat_a;
 
-            this._WantSleepAniNames = _o.wantsleep;
-            this._WantSleepSounds = _o.wantsleep_a;
+            this._WantSleepAniNames = _clips.wantsleep;
+            this._WantSleepSounds = _clips.wantsleep_a;
 
-            this._NotHappyAniNames = _o.nothappy;
-            this._NotHappySounds = _o.nothappy_a;
+            this._NotHappyAniNames = _clips.nothappy;
+            this._NotHappySounds = _clips.nothappy_a;
 
             // MIC ANIMATION
-            this._RecordAniName = _o.rec;
-            this._SpeakAniName = _o.spk;
+            this._RecordAniName = _clips.rec;
+            this._SpeakAniName = _clips.spk;
             return true;
         }
         return false;

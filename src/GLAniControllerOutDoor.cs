@@ -115,7 +115,7 @@ public class GLAniControllerOutDoor : MonoBehaviour
 		instance.transform.Find("PelvisRoot").parent = this.transform;
 		Destroy(instance);
 
-		StartCoroutine(WairResetPosition());
+		StartCoroutine(WaitResetPosition());
 
 			// For these three assets an outfit that is not active is shown with all materials
 			// black.
@@ -133,15 +133,15 @@ public class GLAniControllerOutDoor : MonoBehaviour
 		}
 	}
 
-	IEnumerator WairResetPosition()
+	IEnumerator WaitResetPosition()
 	{
 		// Destroy in LoadByItem only takes effect at the end of the frame. Waiting a frame lets
 		// Find below reach the new "f02" and not an old outfit child.
 		yield return new WaitForSeconds(0);
-		Transform f05 = transform.Find("f02");
-		f05.localPosition = Vector3.zero;
-		f05.localRotation = Quaternion.Euler(Vector3.zero);
-		f05.localScale = new Vector3(1, 1, 1);
+		Transform f02 = transform.Find("f02");
+		f02.localPosition = Vector3.zero;
+		f02.localRotation = Quaternion.Euler(Vector3.zero);
+		f02.localScale = new Vector3(1, 1, 1);
 
 		Transform pelvisroot = transform.Find("PelvisRoot");
 		pelvisroot.localPosition = Vector3.zero;
@@ -154,8 +154,8 @@ public class GLAniControllerOutDoor : MonoBehaviour
 	{
 		yield return new WaitForSeconds(0);
 
-		Transform f05 = transform.Find("f02");
-		SkinnedMeshRenderer[] meshRender = f05.GetComponentsInChildren<SkinnedMeshRenderer>();
+		Transform f02 = transform.Find("f02");
+		SkinnedMeshRenderer[] meshRender = f02.GetComponentsInChildren<SkinnedMeshRenderer>();
 
 		for (int i = 0; i < meshRender.Length; ++i)
 		{

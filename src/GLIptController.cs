@@ -94,8 +94,8 @@ public class GLIptController : MonoBehaviour
 		}
 
 		// The layer index is shifted into a bitmask so the cast only hits the LightGirl layer.
-		LayerMask mask331 = 1 << LayerMask.NameToLayer("LightGirl");
-		if (bFind && Physics.Raycast(m_ray, out m_hit, 50, mask331.value))
+		LayerMask lightGirlMask = 1 << LayerMask.NameToLayer("LightGirl");
+		if (bFind && Physics.Raycast(m_ray, out m_hit, 50, lightGirlMask.value))
 		{
 		    /*-3D触摸--**/
 			TouchSpot touchSpot = m_hit.collider.GetComponent<TouchSpot>();
@@ -113,10 +113,10 @@ public class GLIptController : MonoBehaviour
 		}
 
 
-		LayerMask mask231 = 1 << LayerMask.NameToLayer("GUI2D");
+		LayerMask gui2dMask = 1 << LayerMask.NameToLayer("GUI2D");
 		// The same ray is cast again against GUI2D, so one touch can reach both a body spot and a
 		// face or other GUI2D target.
-		if (bFind && Physics.Raycast(m_ray, out m_hit, 50, mask231.value))
+		if (bFind && Physics.Raycast(m_ray, out m_hit, 50, gui2dMask.value))
 		{
 			/*-脸触摸--**/
 			TouchSpotFace touchSpot = m_hit.collider.GetComponent<TouchSpotFace>();
@@ -259,7 +259,7 @@ public class GLIptController : MonoBehaviour
 	}
 
 	/*---处理肢体控制-----*/
-	void PrcoessAniCtl()
+	void ProcessAniCtl()
 	{
 		//当前动画播放完毕,播放场景动画
 		if (_anictl == null)
@@ -271,14 +271,14 @@ public class GLIptController : MonoBehaviour
 		// never cut off here.
 		if (!_anictl.IsAnimationPlaying())
 		{
-			StatusController statuS = StatusController.GetSingleton();
-			if (statuS == null)
+			StatusController status = StatusController.GetSingleton();
+			if (status == null)
 			{
 				_anictl.MStartIdleAnimation();
 			}
 			else
 			{
-				switch (statuS._CurrentStatus)
+				switch (status._CurrentStatus)
 				{
 					case StatusController.EnumStatus.WANTEAT:
 						_anictl.MStartIdleWantEat();
@@ -303,7 +303,7 @@ public class GLIptController : MonoBehaviour
 		// an animation is playing.
 		ProcessInput();
 		ProcessMicCtl();
-		PrcoessAniCtl();
+		ProcessAniCtl();
 	}
 
 	public void ResetCharaterAction()
@@ -319,6 +319,6 @@ public class GLIptController : MonoBehaviour
 		}
 
 			// Everything was just stopped, so this starts a status-based idle clip immediately.
-			PrcoessAniCtl();
+			ProcessAniCtl();
 	}
 }

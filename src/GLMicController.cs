@@ -305,7 +305,7 @@ public class GLMicController : MonoBehaviour
     private Vector2 m_dbg_gui_scrollPos = Vector2.zero;
     void OnGUI()
     {
-        dgb_gui_info();
+        dbg_gui_info();
     }
     void dbg_log(string str)
     {
@@ -317,7 +317,7 @@ public class GLMicController : MonoBehaviour
             this.m_dbg_log_str = this.m_dbg_log_str.Substring(0, 1000);
         }
     }
-    void dgb_gui_info()
+    void dbg_gui_info()
     {
         if (!this._dbgMode) { return; }
         int INFO_COL_W = 400;

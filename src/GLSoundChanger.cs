@@ -32,9 +32,9 @@ public class GLSoundChanger : MonoBehaviour
 
         //取原始频率的5分之4的频率
         i = 0;
-        // Keeps every 5th of 4 source indices, compacting 4/5 of the length in place. Because
-        // i*5/4 >= i, each read is ahead of the write. Samples past the returned count are left
-        // unchanged.
+        // Drops every 5th source sample (indices 4, 9, ...), compacting 4/5 of the length in
+        // place. Because i*5/4 >= i, no read is behind the write. Samples past the returned count
+        // are left unchanged.
         while (i < d.Length * 4 / 5)
         {
 
