@@ -10,7 +10,7 @@ public class DancePanelSet : MonoBehaviour
     public DanceControl _dancecontrol;
     public UILabel _difficulty;
     public UIButton _star1, _star2, _star3;
-    DanceControl.DanceDifficulty _state;
+    DanceControl.DanceDifficulty _current_difficulty;
     public DanceMusic[] _dancemuisc_list;
     int _current_tag;
 	// Use this for initialization
@@ -41,7 +41,7 @@ public class DancePanelSet : MonoBehaviour
 
     public void Sure()
     {
-        _dancecontrol.SetCurrentDifficulty(_state);
+        _dancecontrol.SetCurrentDifficulty(_current_difficulty);
         _dancecontrol.SetCurrentMusicTag(_current_tag);
         Hide();
     }
@@ -68,10 +68,10 @@ public class DancePanelSet : MonoBehaviour
         }
     }
 
-    void ChangeDifficultyValue(DanceControl.DanceDifficulty state)
+    void ChangeDifficultyValue(DanceControl.DanceDifficulty difficulty)
     {
-        _state = state;
-        switch (_state)
+        _current_difficulty = difficulty;
+        switch (_current_difficulty)
         {
             case DanceControl.DanceDifficulty.Easy:
                 _difficulty.text = Localization.Get("easy");

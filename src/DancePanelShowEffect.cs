@@ -68,12 +68,12 @@ public class DancePanelShowEffect : MonoBehaviour
     {
         // Converts the head's world position to screen space with the main camera, then back to
         // world space with the NGUI camera.
-        _current_effect.transform.transform.position = UICamera.currentCamera.ScreenToWorldPoint(Camera.main.WorldToScreenPoint(_head_position.transform.position));
+        _current_effect.transform.position = UICamera.currentCamera.ScreenToWorldPoint(Camera.main.WorldToScreenPoint(_head_position.transform.position));
     }
 
     void CheckComboPosition()
     { 
-        _effect_combo.transform.transform.position = UICamera.currentCamera.ScreenToWorldPoint(Camera.main.WorldToScreenPoint(_head_combo_position.transform.position));
+        _effect_combo.transform.position = UICamera.currentCamera.ScreenToWorldPoint(Camera.main.WorldToScreenPoint(_head_combo_position.transform.position));
     }
 
     /// <summary>

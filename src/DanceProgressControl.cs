@@ -49,8 +49,8 @@ public class DanceProgressControl : MonoBehaviour
 
     void ProduceArrow()
     {
-        // The upper bound of Random.Range for ints is exclusive, so the random count is 3..4 on
-        // Easy, 3..5 on Normal and 3..6 on Hard.
+        // The upper bound of Random.Range for ints is exclusive, so the random _num is 3..4 on
+        // Easy, 3..5 on Normal and 3..6 on Hard (4..5, 4..6 and 4..7 arrows).
         int _num_max = 0;
         switch (_dancecontrol.GetCurrentDifficulty())
         {

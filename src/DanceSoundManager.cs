@@ -22,18 +22,18 @@ public class DanceSoundManager : MonoBehaviour
 	
     public float GetMusicLength()
     {
-        float  a = 0f;
+        float  length = 0f;
         if (_musicsources != null && _musicsources.clip != null)
-            a = _musicsources.clip.length;
-        return a;
+            length = _musicsources.clip.length;
+        return length;
     }
 
     public float GetCurrentMusicTime()
     {
-        float a = 0f;
+        float time = 0f;
         if (_musicsources != null && _musicsources.clip != null)
-            a = _musicsources.time;
-        return a;
+            time = _musicsources.time;
+        return time;
     }
     
     /// <summary>

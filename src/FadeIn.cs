@@ -78,10 +78,10 @@ public class FadeIn : MonoBehaviour
         m_show = true;//一次性标记
         m_lastShowTime = DateTime.Now.Ticks;
         // Throws if tips is empty.
-        int length = UnityEngine.Random.Range(0, tips.Length);//随机播放一种提示
+        int tipIndex = UnityEngine.Random.Range(0, tips.Length);//随机播放一种提示
         loadImg.color = new Color(BaseColor.r, BaseColor.g, BaseColor.b, 1);
         tipsLabel.color = new Color(0, 0, 0, 1);
-        tipsLabel.text = tips[length];
+        tipsLabel.text = tips[tipIndex];
         EndTime = Time.time + duration;
         Duration = duration;
         Done = false;
@@ -93,7 +93,7 @@ public class FadeIn : MonoBehaviour
 		tipsLabel.gameObject.SetActive(false);
 		m_show = true;//一次性标记
 		m_lastShowTime = DateTime.Now.Ticks;
-		int length = UnityEngine.Random.Range(0, tips.Length);//随机播放一种提示
+		int tipIndex = UnityEngine.Random.Range(0, tips.Length);//随机播放一种提示
 		loadImg.color = new Color(BaseColor.r, BaseColor.g, BaseColor.b, 1);
 		EndTime = Time.time + duration;
 		Duration = duration;
@@ -113,8 +113,8 @@ public class FadeIn : MonoBehaviour
         if (m_lastShowTime + timeTransParaTwiceSec * 2 < nowTime)
         {
             m_lastShowTime = nowTime;
-            int length = UnityEngine.Random.Range(0, tips.Length);//随机播放一种提示
-            tipsLabel.text = tips[length];
+            int tipIndex = UnityEngine.Random.Range(0, tips.Length);//随机播放一种提示
+            tipsLabel.text = tips[tipIndex];
         }
     }
 }

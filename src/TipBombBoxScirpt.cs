@@ -16,10 +16,10 @@ public class TipBombBoxScirpt : MonoBehaviour {
 
 	private Transform _girl;
 
-	bool is_show1=true;
-	bool is_show2=true;
-	bool is_show3=true;
-	bool is_show4=true;
+	bool can_show_clean=true;
+	bool can_show_beau=true;
+	bool can_show_sleep=true;
+	bool can_show_eat=true;
 
 	Vector3 screenPos = Vector3.zero;
 	Vector3 screenPos2= Vector3.zero;
@@ -62,11 +62,11 @@ public class TipBombBoxScirpt : MonoBehaviour {
 	{
 		// Passing true forces the bubble past the cooldown.
 		if (clean)
-			is_show1 = clean;
-		if (!is_show1)
+			can_show_clean = clean;
+		if (!can_show_clean)
 			return;
 
-		is_show1 = false;
+		can_show_clean = false;
 		// The shared cooldown reset re-arms all four bubbles 10 s after any one is shown.
 		Invoke ("ResetShowState", 10.0f);
 
@@ -117,11 +117,11 @@ public class TipBombBoxScirpt : MonoBehaviour {
 	public void PanelShowBeau(bool beau= false)
 	{
 		if (beau)
-			is_show2 = beau;
-		if (!is_show2)
+			can_show_beau = beau;
+		if (!can_show_beau)
 			return;
 
-		is_show2 = false;
+		can_show_beau = false;
 		Invoke ("ResetShowState", 10.0f);
 
 		if (_panel_obj_beau != null) {
@@ -166,11 +166,11 @@ public class TipBombBoxScirpt : MonoBehaviour {
 	public void PanelShowSleep(bool sleep = false)
 	{
 		if (sleep)
-			is_show3 = sleep;
-		if (!is_show3)
+			can_show_sleep = sleep;
+		if (!can_show_sleep)
 			return;
 
-		is_show3 = false;
+		can_show_sleep = false;
 		Invoke ("ResetShowState", 10.0f);
 
 		if (_panel_obj_sleep != null)
@@ -215,11 +215,11 @@ public class TipBombBoxScirpt : MonoBehaviour {
 	public void PanelShowEat(bool eat=false)
 	{
 		if (eat)
-			is_show4 = eat;
-		if (!is_show4)
+			can_show_eat = eat;
+		if (!can_show_eat)
 			return;
 
-		is_show4 = false;
+		can_show_eat = false;
 		Invoke ("ResetShowState", 10.0f);
 
 		if (_panel_obj_eat != null)
@@ -264,10 +264,10 @@ public class TipBombBoxScirpt : MonoBehaviour {
 
 	void ResetShowState()
 	{
-		is_show1 = true;
-		is_show2 = true;
-		is_show3 = true;
-		is_show4 = true;
+		can_show_clean = true;
+		can_show_beau = true;
+		can_show_sleep = true;
+		can_show_eat = true;
 	}
 
 	void Update () 
