@@ -10,12 +10,12 @@ public class ButtonSprite2Normal : MonoBehaviour
 	// Use this for initialization
 	void Start ()
 	{
-		UIButton[] allObj = this.GetComponentsInChildren<UIButton>();
-		for (int i = 0; i < allObj.Length; i++)
+		UIButton[] buttons = this.GetComponentsInChildren<UIButton>();
+		for (int i = 0; i < buttons.Length; i++)
 		{
-			allObj [i].hoverSprite = allObj [i].normalSprite;
-			allObj [i].pressedSprite = allObj [i].normalSprite;
-			allObj [i].disabledSprite = allObj [i].normalSprite;
+			buttons [i].hoverSprite = buttons [i].normalSprite;
+			buttons [i].pressedSprite = buttons [i].normalSprite;
+			buttons [i].disabledSprite = buttons [i].normalSprite;
 		}
 
 	}

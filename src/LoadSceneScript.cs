@@ -4,7 +4,7 @@ using UnityEngine.SceneManagement;
 using DAL;
 
 /// <summary>
-/// LoadScene.cs
+/// LoadSceneScript.cs
 /// Loads the scene at build index 1 behind a loading screen.
 /// Make sure to add this script to loading screen scene.
 /// </summary>

@@ -78,9 +78,9 @@ public class LockFoodUI : MonoBehaviour {
         {
             ScrollPanel.transform.localPosition = new Vector3(0, 0, 0);
             ScrollPanel.clipOffset = new Vector2(0, 0);
-            foreach (LockFoodUI unlockCakeUI in LockFoodUIs)
+            foreach (LockFoodUI page in LockFoodUIs)
             {
-                unlockCakeUI.SetPixelPerfect();
+                page.SetPixelPerfect();
             }
         }
     }

@@ -23,15 +23,15 @@ public class PickFoodLoader : MonoBehaviour
         DALPetExp.Load();
         
 
-        DALPetItem obj = DALPetItem.GetObjById(_FoodItemId);
+        DALPetItem foodItem = DALPetItem.GetObjById(_FoodItemId);
 
-        if (obj == null)
+        if (foodItem == null)
         {
             GLConsole.Log("PickFoodLoader:Start:Not Foud Item Id : " + _FoodItemId);
             return;
         }
 
-        _UISprite_Food.spriteName = obj.GetResourceId();
+        _UISprite_Food.spriteName = foodItem.GetResourceId();
 
         if (_UILabel_CostCoins == null)   {
             Transform t = transform.parent.Find(_UILabel_CostCoins_Str);
@@ -42,7 +42,7 @@ public class PickFoodLoader : MonoBehaviour
         }
 
         // If neither the field nor the lookup finds this label, this line throws.
-        _UILabel_CostCoins.text = obj.UnlockCoins.ToString();
+        _UILabel_CostCoins.text = foodItem.UnlockCoins.ToString();
 
 
         if ( _UILabel_AddEatingDegree == null){
@@ -102,16 +102,16 @@ public class PickFoodLoader : MonoBehaviour
     {
         
         DALPetExp.Load();
-        DALPetItem obj = DALPetItem.GetObjById(_FoodItemId);
+        DALPetItem foodItem = DALPetItem.GetObjById(_FoodItemId);
 
-        if (obj == null)
+        if (foodItem == null)
         {
             GLConsole.Log("PickFoodLoader:Buy:Not Foud Item Id : " + _FoodItemId);
             return;
         }
 
         // The coin check runs before anything changes, so a failed purchase alters nothing.
-        if (DALPetExp.GetCoinCount() < obj.UnlockCoins)
+        if (DALPetExp.GetCoinCount() < foodItem.UnlockCoins)
         {
             OnNotEnoughConis();
             return;
@@ -122,14 +122,14 @@ public class PickFoodLoader : MonoBehaviour
         tmpBuyOne.transform.localPosition = new Vector3(0, 290, 0);
         tmpBuyOne.transform.localScale = new Vector3(1, 1, 1);
 
-        obj.Buy();
+        foodItem.Buy();
         
         Debug.Log("Buy");
 
         print (DALPetExp.GetCoinCount ());
-        // Coins are taken off after obj.Buy, using the same UnlockCoins value that was checked
+        // Coins are taken off after foodItem.Buy, using the same UnlockCoins value that was checked
         // above.
-        DALPetExp.SubCoin(obj.UnlockCoins);
+        DALPetExp.SubCoin(foodItem.UnlockCoins);
         print (DALPetExp.GetCoinCount ());
 
        
@@ -146,9 +146,9 @@ public class PickFoodLoader : MonoBehaviour
     }
 
     void GetFood () {
-        DALPetItem obj = DALPetItem.GetObjById(_FoodItemId);
+        DALPetItem foodItem = DALPetItem.GetObjById(_FoodItemId);
 
-        if (obj == null)
+        if (foodItem == null)
         {
             GLConsole.Log("PickFoodLoader:Buy:Not Foud Item Id : " + _FoodItemId);
             return;
@@ -157,7 +157,7 @@ public class PickFoodLoader : MonoBehaviour
         // The effect is delayed two seconds so it plays after the video closes.
         Invoke("ShowEffect",2);
 
-        obj.Buy();
+        foodItem.Buy();
 
         Debug.Log("Buy");
 

@@ -16,22 +16,22 @@ public class PickFood_CenterOnStart : MonoBehaviour {
 	
     void Center()
     {
-        string name = DAL.DALPetInfo.CurrentPage;
-        UICenterOnClick[] _cs = FindObjectsOfType<UICenterOnClick>();
-        foreach (UICenterOnClick _c in _cs)
+        string pageName = DAL.DALPetInfo.CurrentPage;
+        UICenterOnClick[] _pages = FindObjectsOfType<UICenterOnClick>();
+        foreach (UICenterOnClick _page in _pages)
         {
             // Pages are matched by GameObject name against the stored CurrentPage.
-            if (_c.name == name)
+            if (_page.name == pageName)
             {
-                Debug.Log("center on : " + name);
+                Debug.Log("center on : " + pageName);
                 FindObjectOfType<UICenterOnChild>().springStrength = 1000; 
-                FindObjectOfType<UICenterOnChild>().CenterOn(_c.transform);
+                FindObjectOfType<UICenterOnChild>().CenterOn(_page.transform);
                 return;
             }
         }
 
 
-        Debug.LogWarning("not found Page : "+ name);
+        Debug.LogWarning("not found Page : "+ pageName);
 
         return;
     }

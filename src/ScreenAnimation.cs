@@ -7,7 +7,7 @@ public class ScreenAnimation : MonoBehaviour
 
 	float time_add=0;
 
-	int tag1 = 0;
+	int texture_index = 0;
 	// Use this for initialization
 	void Start () {
 	
@@ -21,11 +21,11 @@ public class ScreenAnimation : MonoBehaviour
 		if (time_add >= 2)
 		{
 			time_add = 0;
-			_meshrender.material.mainTexture = _screene_texture[tag1];
-			tag1++;
-			if (tag1 >= _screene_texture.Length)
+			_meshrender.material.mainTexture = _screene_texture[texture_index];
+			texture_index++;
+			if (texture_index >= _screene_texture.Length)
 			{
-				tag1 = 0;
+				texture_index = 0;
 			}
 		}
 

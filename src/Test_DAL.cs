@@ -103,7 +103,7 @@ public class Test_DAL : MonoBehaviour
         // The index is taken from m_lastCmd. OnGUI passes m_lastCmd, so it matches allCmd.
         int space1 = m_lastCmd.IndexOf(' ');
         string cmd = string.Empty;
-        string res = string.Empty;
+        string operand = string.Empty;
         if (space1 == -1)
         {
             cmd = allCmd;
@@ -113,7 +113,7 @@ public class Test_DAL : MonoBehaviour
             // Only the first space splits. "BuyItem dress101" gives cmd "BuyItem" and operand
             // "dress101".
             cmd = allCmd.Substring(0, space1);
-            res = allCmd.Substring(space1 + 1);
+            operand = allCmd.Substring(space1 + 1);
         }
 
         if (m_scDict == null)
@@ -128,7 +128,7 @@ public class Test_DAL : MonoBehaviour
         }
         try
         {
-            return m_scDict[cmd].Invoke(cmd, res);
+            return m_scDict[cmd].Invoke(cmd, operand);
         }
         catch (Exception e)
         {
@@ -243,11 +243,11 @@ public class DelegateCMDProcessor
     {
         string result = "<" + cmd + "> [" + operand + "]\n";
         result += DALPetStatus.GetString();
-        float f = 1;
-        if (!float.TryParse(operand, out f))
-            f = 1;
-        result += "\nDecreaseAllStatusByMinutes " + f + "\n\n";
-        DALPetStatus.UpdateStatusByMinutes(f, false, "S_sleep");
+        float minutes = 1;
+        if (!float.TryParse(operand, out minutes))
+            minutes = 1;
+        result += "\nDecreaseAllStatusByMinutes " + minutes + "\n\n";
+        DALPetStatus.UpdateStatusByMinutes(minutes, false, "S_sleep");
         result += DALPetStatus.GetString();
         return result;
     }
@@ -258,18 +258,17 @@ public class DelegateCMDProcessor
     {
         string result = "<" + cmd + "> [" + operand + "]\n";
         result += DALPetStatus.GetString();
-        Dictionary<string, double> d = null;
         // The operand must be a JSON object mapping status names to numbers, e.g.
         // {"S_Health":100.0}.
-        d = LitJson.JsonMapper.ToObject<Dictionary<string, double>>(operand);
-        if (d == null)
+        Dictionary<string, double> effects = LitJson.JsonMapper.ToObject<Dictionary<string, double>>(operand);
+        if (effects == null)
         {
             result += "\ndict is null";
         }
         else
         {
             result += "\nUpdateStatusByEffectDict " + operand + "\n\n";
-            DALPetStatus.UpdateStatusByEffectDict(d);
+            DALPetStatus.UpdateStatusByEffectDict(effects);
             result += DALPetStatus.GetString();
         }
         return result;

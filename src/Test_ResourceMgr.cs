@@ -135,10 +135,10 @@ public class Test_ResourceMgr : MonoBehaviour
         // Adding n keeps the result non-negative. With 3 children, idx 0 and dir -1 give (0-1+3)%3
         // = 2.
         idx = (idx + dir + n) % n;
-        Transform child1 = t.GetChild(idx);
-        currentSceneName = child1.name;
-        child1.gameObject.SetActive(true);
-        FurnitureLoaders = child1.GetComponentsInChildren<ActivedItemPrefabLoader>();
+        Transform nextChild = t.GetChild(idx);
+        currentSceneName = nextChild.name;
+        nextChild.gameObject.SetActive(true);
+        FurnitureLoaders = nextChild.GetComponentsInChildren<ActivedItemPrefabLoader>();
     }
 
     void GUIChangeItem(ActivedItemPrefabLoader loader)
