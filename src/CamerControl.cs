@@ -23,7 +23,7 @@ public class CamerControl : MonoBehaviour
 
 	public SceneChangerBehaviourScript scenechange;
 
-	Texture2D t;
+	Texture2D screenshot;
 	bool photo_paused_animation;
 
 
@@ -32,7 +32,7 @@ public class CamerControl : MonoBehaviour
 		// Subscribed here and removed in OnDestroy, so a reloaded scene does not leave a handler
 		// on a destroyed object.
 		AndroidCamera.Instance.OnImageSaved += OnAndroidImageSaved; 
-		StartCoroutine (test());
+		StartCoroutine (InitWebCam());
 		ChangeTextureSize ();
 		instance = this;
 		// The info panel opens only on the first AR visit; the flag is stored before Info() runs.
@@ -43,7 +43,7 @@ public class CamerControl : MonoBehaviour
 		}
 	}
 
-	IEnumerator test()
+	IEnumerator InitWebCam()
 	{
 		yield return new WaitForSeconds (0.5f);
 		// Waits for the permission prompt; without the grant no textures are made and activeCam
@@ -181,9 +181,9 @@ public class CamerControl : MonoBehaviour
 		if (ObjPhoto != null)
 			ObjPhoto.SetActive (true);
 
-		if (t != null)
+		if (screenshot != null)
 		{
-			texture_pothto.mainTexture = t;
+			texture_pothto.mainTexture = screenshot;
 		}
 	}
 
@@ -193,9 +193,9 @@ public class CamerControl : MonoBehaviour
 			ObjMain.SetActive (true);
 		if (ObjPhoto != null)
 			ObjPhoto.SetActive (false);
-		if (t != null) {
+		if (screenshot != null) {
 			// Frees the screenshot texture; a new one is made on every capture.
-			Destroy (t);
+			Destroy (screenshot);
 		}
 		PlayCamera ();
 		// PauseAnimation toggles, so this resumes the animation only when Photo paused it.
@@ -214,8 +214,8 @@ public class CamerControl : MonoBehaviour
 
 	public void Deleat()
 	{
-		if (t != null) {
-			Destroy (t);
+		if (screenshot != null) {
+			Destroy (screenshot);
 		}
 		CloseObjMain ();
 	}
@@ -224,11 +224,11 @@ public class CamerControl : MonoBehaviour
 	string shareLink = "https://play.google.com/store/apps/details?id=talking.dalvilio.girl";
 	public void Share()
 	{
-		if (t != null)
+		if (screenshot != null)
 		{
 			Debug.LogWarning ("share screen shot ...");
 
-			UM_ShareUtility.ShareMedia("Share to Friends", "I found a Cool talking Game,the link is " + shareLink + " ,I Wish play with you.Come join me!", t);
+			UM_ShareUtility.ShareMedia("Share to Friends", "I found a Cool talking Game,the link is " + shareLink + " ,I Wish play with you.Come join me!", screenshot);
 		}
 	}
 
@@ -292,9 +292,9 @@ public class CamerControl : MonoBehaviour
 		yield return new WaitForEndOfFrame();
 
 		// RGB24 without mipmaps; the size follows the current screen resolution.
-		t = new Texture2D(Screen.width,Screen.height,TextureFormat.RGB24,false);
-		t.ReadPixels(new Rect(0,0,Screen.width,Screen.height),0,0,false);
-		t.Apply();
+		screenshot = new Texture2D(Screen.width,Screen.height,TextureFormat.RGB24,false);
+		screenshot.ReadPixels(new Rect(0,0,Screen.width,Screen.height),0,0,false);
+		screenshot.Apply();
 
 		WaitSaveImage ();
 	}
@@ -320,7 +320,7 @@ public class CamerControl : MonoBehaviour
 
 	public void Save()
 	{
-		SaveImageToGalalry (t);
+		SaveImageToGalalry (screenshot);
 	}
 
 	public void SaveImageToGalalry(Texture2D image) {
@@ -339,8 +339,7 @@ public class CamerControl : MonoBehaviour
 	// Android Events
 	//--------------------------------------
 	private void OnAndroidImageSaved(GallerySaveResult res) {
-		UM_ImageSaveResult orr = new UM_ImageSaveResult(res.imagePath, res.IsSucceeded);
-		OnImageSaved(orr);
+		OnImageSaved(new UM_ImageSaveResult(res.imagePath, res.IsSucceeded));
 	}
 
 	//--------------------------------------

@@ -49,9 +49,7 @@ public class GirlMove : MonoBehaviour
             return;
         }
 
-        float dis_move = 0;
-
-        dis_move = Vector3.Distance(_begin_point, point);
+        float dis_move = Vector3.Distance(_begin_point, point);
         // Only a touch that moved 25 pixels or less counts as a tap. Longer drags are ignored.
         if (dis_move <= 25)
         {
@@ -59,16 +57,14 @@ public class GirlMove : MonoBehaviour
 
             RaycastHit hit;
 
-            int layer_index = 1 << LayerMask.NameToLayer("OPenScene");
-
-            LayerMask mask = layer_index;
+            LayerMask mask = 1 << LayerMask.NameToLayer("OPenScene");
 
             if (Physics.Raycast(ray, out hit, 50f, mask.value))
             {
                 if (hit.collider.name.Contains("floor"))
                 {
-                    // Tapping the floor cancels a pending sofa approach, so arrival goes to idle
-                    // instead of sitting.
+                    // This would cancel a pending sofa approach, but IS_CanTouch already refuses
+                    // taps while one runs.
                     if (_is_move_sofa)//如果正在事件沙发的动作的话，那么取消执行
                     {
                         _is_move_sofa = false;
@@ -176,8 +172,8 @@ public class GirlMove : MonoBehaviour
         transform.position = _sit_position.position;
         iTween.RotateTo(transform.gameObject, _sit_position.transform.eulerAngles, 0.8f);
         yield return new WaitForSeconds(0.8f);
-        // If a floor tap arrives during the waits, it clears _is_move_sofa and skips the sit
-        // animations.
+        // IS_CanTouch refuses taps while _is_move_sofa is set, so no floor tap clears it during
+        // the waits.
         if (_is_move_sofa)
         {
             _anictl.MSitDownSofa();

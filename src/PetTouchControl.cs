@@ -30,7 +30,7 @@ public class PetTouchControl : MonoBehaviour
 	private Vector2 oldPosition2;
 	public float moveSpeed = 1f;
 	float distance = 5f;
-	bool flag;
+	bool scale_pending;
 
 
 
@@ -82,13 +82,13 @@ public class PetTouchControl : MonoBehaviour
 				_anictl.MStartIdleAr ();
 			}
 		}
-		if (flag)
+		if (scale_pending)
 		{
 			Vector3 size = Obj_pet.transform.localScale;
 			// Grows or shrinks the scale by about deltaTime of its own size each frame; at 60 fps
-			// that is about 1.7%. flag clears, so each pinch frame applies one step.
+			// that is about 1.7%. scale_pending clears, so each pinch frame applies one step.
 			Obj_pet.transform.localScale += new Vector3(size.x * Time.deltaTime * moveSpeed, size.y * Time.deltaTime * moveSpeed, size.z * Time.deltaTime * moveSpeed);
-			flag = false;
+			scale_pending = false;
 		}
 	}
 
@@ -160,11 +160,10 @@ public class PetTouchControl : MonoBehaviour
 	}
 	void RoationPet(Vector3 position)
 	{
-		float a = 0;
 		// 0.5 degree per pixel: a 100 px swipe to the right turns the pet 50 degrees the other
 		// way.
-		a = begin_pet_roation.y - (position.x - begin_position.x) * 0.5f;
-		Obj_pet.transform.rotation = Quaternion.Euler( Obj_pet.transform.rotation.x, a, Obj_pet.transform.rotation.z);
+		float yaw = begin_pet_roation.y - (position.x - begin_position.x) * 0.5f;
+		Obj_pet.transform.rotation = Quaternion.Euler( Obj_pet.transform.rotation.x, yaw, Obj_pet.transform.rotation.z);
 	}
 
 	public void ResetPOsition()
@@ -199,19 +198,19 @@ public class PetTouchControl : MonoBehaviour
 		Vector2 nowPosition2 = Input.GetTouch (1).position;
 		// The first pinch frame compares against the previous stored points, which begin at zero.
 		if (IsEnlarge (oldPosition1, oldPosition2, nowPosition1, nowPosition2)) {
-			// distance moves in 0.1 steps between 1 and 10, which limits the total zoom to about
-			// 90 steps each way.
+			// distance moves in 0.1 steps between 1 and 10 from its start at 5, which limits the
+			// zoom to about 50 steps up and 40 down.
 			if (distance < 10 ) {
 				distance += 0.1f;    
 				moveSpeed = 1;
-				flag = true;
+				scale_pending = true;
 			}
 
 		} else {
 			if (distance > 1 ) {
 				distance -= 0.1f;
 				moveSpeed = -1;
-				flag = true;
+				scale_pending = true;
 			}
 		}
 		oldPosition1 = nowPosition1;
