@@ -682,7 +682,7 @@ public class GLAniController : MonoBehaviour {
         StopAudioPlay();
         this._IsPlaInteractiveAnimation = false;
         // Stopping first makes the following SetMouseOpenNormalSize see no playing clip and start
-        // the speak animation. If speak is already current, nothing changes.
+        // the speak animation. If speak is already current, its clip keeps playing.
         if (this.m_currentAniClip != this._SpeakAniName)
         {
             this.GetComponent<Animation>().Stop();

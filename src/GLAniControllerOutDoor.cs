@@ -110,7 +110,7 @@ public class GLAniControllerOutDoor : MonoBehaviour
 		//初始化已取的时装
 		GameObject instance = Instantiate(asset);
 		// Both parts are moved under this object before the wrapper is destroyed, so only the
-		// empty wrapper goes; a prefab lacking either child throws here.
+		// wrapper and the prefab's other children go; a prefab lacking either child throws here.
 		instance.transform.Find("f02").parent = this.transform;
 		instance.transform.Find("PelvisRoot").parent = this.transform;
 		Destroy(instance);

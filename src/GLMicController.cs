@@ -136,7 +136,7 @@ public class GLMicController : MonoBehaviour
         if (Microphone.devices.Length != 0)
         {
             // The listen clip loops, so the write head wraps every _Mic_Max_Rec_Sec seconds.
-            // Record and play positions are therefore kept as ring-buffer indices.
+            // The record start and end positions are therefore kept as ring-buffer indices.
             GetComponent<AudioSource>().clip = Microphone.Start(null, true, this._Mic_Max_Rec_Sec, this._Mic_Rec_Freq);
         }
         dbg_log("Mic Listen Started");
